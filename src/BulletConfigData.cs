@@ -1,6 +1,21 @@
 using UnityEngine;
 using System;
 
+public enum BulletType
+{
+    Normal,
+    Rotate
+}
+
+/// <summary>
+/// What RequirementValue counts: the level reached, or the days played.
+/// </summary>
+public enum LockType
+{
+    Level,
+    PlayDate
+}
+
 [Serializable]
 [CreateAssetMenu(menuName = "ScriptableObject/BulletConfigData")]
 public class BulletConfigData : ScriptableObject {

@@ -38,8 +38,9 @@ public class CompleteTextEffect : MonoBehaviour
 
     public void StartEffect(Action callback, float delay)
     {
-        gameObject.SetActive(true);
+        // Stops the combo text first, so that on the combo text itself the activation below stays.
         ManualSingletonMono<RingManager>.instance.GetComboText().StopEffect();
+        gameObject.SetActive(true);
 
         Action cachCallback = callback;
         // Kills earlier tweens on this transform so a restart doesn't leave the old scale sequence

@@ -163,11 +163,11 @@ public class GameData : Singleton<GameData>, ISaveData
     public void CheckIncreasePlayday(bool forceCheck)
     {
         bool doCheck = forceCheck;
-        // Compares only the day of year. The same day number in a new year, or a device clock
-        // change, will not count as a new day.
-        if (Utility.GetCurrentDate().DayOfYear != mSaveData.CurrentDay)
+        // Compares whole dates: the day number keeps counting across years.
+        int today = (int)(Utility.GetCurrentDate().Date.Ticks / TimeSpan.TicksPerDay);
+        if (today != mSaveData.CurrentDay)
         {
-            mSaveData.CurrentDay = Utility.GetCurrentDate().DayOfYear;
+            mSaveData.CurrentDay = today;
             mSaveData.PlayDay++;
             doCheck = true;
         }

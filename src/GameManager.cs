@@ -599,8 +599,8 @@ public class GameManager : ManualSingletonMono<GameManager>
 
     void InteracwithScreen()
     {
-        // Screen.sleepTimeout is in seconds; a negative value (never sleep) makes the deadline
-        // already past.
-        mNextAutoDim = Time.time + Screen.sleepTimeout;
+        // Screen.sleepTimeout is in seconds; a negative value means the screen never dims, so there
+        // is no deadline.
+        mNextAutoDim = Screen.sleepTimeout < 0 ? float.MaxValue : Time.time + Screen.sleepTimeout;
     }
 }

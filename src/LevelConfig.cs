@@ -1,6 +1,15 @@
 using UnityEngine;
 using System;
 
+/// <summary>
+/// How the next rotate curve is chosen: the next one in order, or one at random.
+/// </summary>
+public enum BehaviorOption
+{
+    LineNear,
+    Random
+}
+
 
 [Serializable]
 [CreateAssetMenu(menuName = "ScriptableObject/LevelConfigData")]

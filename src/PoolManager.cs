@@ -143,7 +143,7 @@ public class PoolManager : SingletonMono<PoolManager>
 
    public void RemoveAllConfettiFX()
    {
-      
+      ObjectPool.GetPool(ConfettiFXCache.CacheObject).ReturnAll();
    }
    
    /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using AFramework;
+using PrimitivePlus;
 using DG.Tweening;
 using System;
 
@@ -94,8 +95,7 @@ public class RingManager : ManualSingletonMono<RingManager>
     }
 
    /// <summary>
-   /// The total counts every ring's blocks, including those tagged "Dead". Dead blocks are never
-   /// hit, so progress may not reach 1.
+   /// The total counts every ring's blocks except the RedDead ones, which are never hit.
    /// </summary>
    public void LoadRing(LevelConfigData config)
     {
@@ -105,7 +105,12 @@ public class RingManager : ManualSingletonMono<RingManager>
 
         for(int i = 0; i < mCurrentConfig.RingData.Length; ++i)
         {
-            mLevelMaxBlock += mCurrentConfig.RingData[i].ShapeData.BlockCount;
+            RingShapeData shape = mCurrentConfig.RingData[i].ShapeData;
+            for(int j = 0; j < shape.BlockCount; ++j)
+            {
+                if(shape.GetBlockMaterial(j) != eBlockMaterial.RedDead)
+                    mLevelMaxBlock++;
+            }
         }
 
         mLevelRemainBlock = mLevelMaxBlock;
@@ -156,10 +161,10 @@ public class RingManager : ManualSingletonMono<RingManager>
 
             Material mat = Resources.Load<Material>("ConfigMaterial/" + shape.GetBlockMaterial(i));
 
-            // Fruit types from Cherry to Dragonfruit use a material named after the type instead
+            // Fruit types from Fruit_Apple_G to Fruit_Watermelon use a material named after the type instead
             // of the configured one. They also get an optional second material with the "_1"
             // suffix.
-            if(shape.GetBlockType(i) >= eBlockObject.Cherry && shape.GetBlockType(i) <= eBlockObject.Dragonfruit)
+            if(shape.GetBlockType(i) >= PrimitivePlusType.Fruit_Apple_G && shape.GetBlockType(i) <= PrimitivePlusType.Fruit_Watermelon)
             {
                 mat = Resources.Load<Material>("ConfigMaterial/" + shape.GetBlockType(i));
             }
@@ -169,7 +174,7 @@ public class RingManager : ManualSingletonMono<RingManager>
                 mat
             };
 
-            if(shape.GetBlockType(i) >= eBlockObject.Cherry && shape.GetBlockType(i) <= eBlockObject.Dragonfruit)
+            if(shape.GetBlockType(i) >= PrimitivePlusType.Fruit_Apple_G && shape.GetBlockType(i) <= PrimitivePlusType.Fruit_Watermelon)
             {
                 Material mat2 = Resources.Load<Material>("ConfigMaterial/" + shape.GetBlockType(i) + "_1");
 
@@ -232,9 +237,9 @@ public class RingManager : ManualSingletonMono<RingManager>
 
         if(obj.IsFruit())
         {
-         // Fruit sounds are indexed from Cherry, so the fruit types must be in order in the enum,
+         // Fruit sounds are indexed from Fruit_Apple_G, so the fruit types must be in order in the enum,
          // matching FruitSFX.
-         SoundManager.instance.PlayBreakSFX((int)obj.GetBlockType() - (int)eBlockObject.Cherry, hitCount);
+         SoundManager.instance.PlayBreakSFX((int)obj.GetBlockType() - (int)PrimitivePlusType.Fruit_Apple_G, hitCount);
         }
         else
         {
@@ -255,7 +260,7 @@ public class RingManager : ManualSingletonMono<RingManager>
          mCurrentCombo++;
 
          _ComboText.SetText("Combo x" + mCurrentCombo);
-         _ComboText.StartEffect();
+         _ComboText.StartEffect(null, 0);
 
          if(EventComboUpdated != null)
          {
@@ -314,12 +319,13 @@ public class RingManager : ManualSingletonMono<RingManager>
    }
 
    /// <summary>
-   /// Goes through OnHitted for each active block with hitCount 1. OnHitted can return every child
-   /// to the pool and build the next ring while this loop is still running.
+   /// Goes through OnHitted for each active block with hitCount 1. It stops once OnHitted has
+   /// cleared this ring, so the next ring built under the same holder is left whole.
    /// </summary>
    public void DestroyRing()
    {
-       for(int i = BlockBeginIndex; i < mRingHolder.transform.childCount; ++i)
+       int ringIndex = mCurrentIndex;
+       for(int i = BlockBeginIndex; i < mRingHolder.transform.childCount && mCurrentIndex == ringIndex; ++i)
       {
          var child = mRingHolder.transform.GetChild(i);
 

@@ -2,6 +2,16 @@ using UnityEngine;
 using System;
 
 /// <summary>
+/// A block's colour. Each value but Invalid has a material under ConfigMaterial/; Invalid means none.
+/// </summary>
+public enum eBlockMaterial
+{
+    Cube,
+    RedDead,
+    Invalid
+}
+
+/// <summary>
 /// The block arrays are parallel: index i describes one block in each. BlockCount comes from
 /// positions, so scale, rotation and type need at least that many entries.
 /// </summary>

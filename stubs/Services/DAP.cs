@@ -1,0 +1,60 @@
+// Stand-in for the DAP ad service (rating dialog, rewarded video, interstitial). No ad network: a loaded video is
+// ready at once and is always watched to the end; an interstitial is presented and dismissed at once.
+using System;
+
+namespace DAP
+{
+    public static class AppRater
+    {
+        public static void SetFirstShowTime(int time) { }
+        public static void ShowRatingDialog() { UnityEngine.Debug.Log("AppRater: rating dialog"); }
+    }
+
+    public class VideoAd
+    {
+        /// <summary>Whether a load finds a video; only a test sets it false (no fill).</summary>
+        public static bool Fill = true;
+
+        public Action<bool, bool> VideoAdEnd;
+        public Action<int> VideoAdError;
+        public Action VideoAdPlayable;
+        public Action VideoAdStart;
+        bool mReady;
+
+        public VideoAd(int pid) { }
+
+        public void LoadAd()
+        {
+            mReady = Fill;
+            if (mReady && VideoAdPlayable != null) VideoAdPlayable();
+        }
+
+        public bool IsAdPlayable() { return mReady; }
+
+        public void PlayAdVideo()
+        {
+            mReady = false;
+            if (VideoAdStart != null) VideoAdStart();
+            if (VideoAdEnd != null) VideoAdEnd(true, false);
+        }
+    }
+
+    public class InterstitialAd
+    {
+        public Action InterstitialAdReceive, InterstitialAdPresent, InterstitialAdClicked, InterstitialAdDismissed;
+        public Action<int> InterstitialAdError;
+
+        public InterstitialAd(int pid) { }
+
+        public void LoadAd()
+        {
+            if (InterstitialAdReceive != null) InterstitialAdReceive();
+        }
+
+        public void ShowAd()
+        {
+            if (InterstitialAdPresent != null) InterstitialAdPresent();
+            if (InterstitialAdDismissed != null) InterstitialAdDismissed();
+        }
+    }
+}
