@@ -52,7 +52,7 @@ public class JobTests : GameTest
         Assert.NotEqual(colour, RenderSettings.skybox.GetColor("_ColorHigh"));
 
         Rings.DestroyRing();
-        Assert.Equal(9, Blocks("Block").Count);
+        Assert.Equal(11, Blocks("Block").Count);
         Assert.Single(Blocks("Dead"));
     }
 
@@ -71,6 +71,8 @@ public class JobTests : GameTest
         ClearLevel();
         Assert.Equal("Level 5", S.LevelText.text);
         Assert.Equal(4, GameManager.instance.CurrentConfig.RingData.Length);
+        var firstThree = Resources.LoadAll<RingShapeData>("ConfigShape/Random/DifficultNormalBoss/");
+        Assert.All(GameManager.instance.CurrentConfig.RingData.Take(3), r => Assert.Contains(r.ShapeData, firstThree));
         Assert.NotEmpty(S.BossIntro.GetCurrentAnimatorClipInfo(0));
     }
 
@@ -245,6 +247,10 @@ public class JobTests : GameTest
         Wait(3f);
         Assert.Null(Object.FindObjectOfType<BreakObject>());
         Assert.Contains("fps", GUI.lastLabel);
+        var confetti = PoolManager.instance.GetConfettiFX();
+        confetti.StartEffect();
+        PoolManager.instance.RemoveAllConfettiFX();
+        Assert.False(confetti.gameObject.activeSelf);
 
         var explode = new GameObject("Explode");
         explode.AddComponent<SpriteRenderer>();
