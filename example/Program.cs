@@ -20,7 +20,7 @@ public static class Program
         var scene = SceneBuilder.Boot(saveFolder);
         Console.WriteLine(Help);
         Engine.Frame();
-        Console.WriteLine(Screen(scene));
+        Console.WriteLine(Describe(scene));
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -29,7 +29,7 @@ public static class Program
             if (words.Length == 0) continue;
             Console.WriteLine("> " + line.Trim());
             if (words[0] == "quit") break;
-            Console.WriteLine(Run(scene, words) ?? Screen(scene));
+            Console.WriteLine(Run(scene, words) ?? Describe(scene));
         }
         Engine.SendApplicationQuit();
         Console.WriteLine("Quit: saved.");
@@ -41,7 +41,8 @@ public static class Program
         switch (words[0])
         {
             case "tap":
-                Engine.Press(new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 3f));
+                if (Covered(scene)) return "the popup or the revive choice covers the screen";
+                Engine.Press(new Vector2(Screen.width / 2f, Screen.height / 3f));
                 Engine.Advance(0.1f);
                 return null;
             case "wait":
@@ -53,7 +54,7 @@ public static class Program
             case "play":
                 return Press(Shown(scene.MainMenu.gameObject), scene.MainMenu.OnPlayClick, "no Play button on screen");
             case "pause":
-                return Press(Shown(scene.IngameMenu.gameObject), scene.IngameMenu.OnPauseClick, "no pause button on screen");
+                return Press(Shown(scene.IngameMenu.gameObject) && !Covered(scene), scene.IngameMenu.OnPauseClick, "no pause button on screen");
             case "revive":
                 return Press(scene.RebornPanel.activeInHierarchy, scene.IngameMenu.OnRebornClick, "no revive choice on screen");
             case "skip":
@@ -73,6 +74,12 @@ public static class Program
         }
     }
 
+    /// <summary>The popup and the revive choice cover the rest of the screen.</summary>
+    static bool Covered(Scene scene)
+    {
+        return scene.RebornPanel.activeInHierarchy || scene.PopupPanel.activeInHierarchy;
+    }
+
     static bool Shown(GameObject menu)
     {
         return menu.activeInHierarchy && menu.transform.localScale.x > 0;
@@ -87,7 +94,7 @@ public static class Program
     }
 
     /// <summary>What the screen shows: the HUD, the menu or popup that is up, the effects' texts.</summary>
-    public static string Screen(Scene scene)
+    public static string Describe(Scene scene)
     {
         var s = new StringBuilder();
         if (scene.Logo != null)
