@@ -26,10 +26,8 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        var thrown = Engine.Exceptions.ToList();
-        Engine.Reset();
         if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
-        Assert.Empty(thrown);
+        Assert.Empty(Engine.Exceptions);
     }
 
     protected static void Wait(float seconds) { Engine.Advance(seconds); }
