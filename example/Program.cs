@@ -107,7 +107,7 @@ public static class Program
         if (scene.RebornPanel.activeInHierarchy) s.Append(" | Revive? revive / skip");
         if (scene.PopupPanel.activeInHierarchy) s.Append(" | Popup: " + scene.PopupText.text + " (close)");
         foreach (var text in new[] { scene.ComboText, scene.CompleteText, scene.MissText })
-            if (text.gameObject.activeInHierarchy) s.Append(" | \"" + text.text + "\"");
+            if (text.gameObject.activeInHierarchy && text.transform.lossyScale.x > 0) s.Append(" | \"" + text.text + "\"");
         if (UIMIssWarning.instance != null && UIMIssWarning.instance.gameObject.activeSelf) s.Append(" | red warning");
         var intro = scene.BossIntro.GetCurrentAnimatorClipInfo(0);
         if (intro.Length > 0 && GameData.instance.CurrentGameLevel % 5 == 0) s.Append(" | BOSS FIGHT");

@@ -65,10 +65,10 @@ public class CompleteTextEffect : MonoBehaviour
             TextList[i].color = curColor;
         }
 
-        // Timeline: hidden for delay+3 s, bounces to 1.2 over 0.6 s, holds 1 s, shrinks over 0.3
+        // Timeline: hidden for delay s, bounces to 1.2 over 0.6 s, holds 1 s, shrinks over 0.3
         // s.
         transform.localScale = Vector3.zero;
-        transform.DOScale(Vector3.one * 1.2f, 0.6f).SetEase(Ease.OutBounce).SetDelay(delay + 3f).OnComplete(() => 
+        transform.DOScale(Vector3.one * 1.2f, 0.6f).SetEase(Ease.OutBounce).SetDelay(delay).OnComplete(() => 
         {
             transform.DOScale(Vector3.zero, 0.3f).SetDelay(1f).OnUpdate(() =>
             {

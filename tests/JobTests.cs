@@ -36,6 +36,8 @@ public class JobTests : GameTest
 
         Tap();
         Assert.Equal(0, Rings.CurrentCombo);
+        Wait(0.4f);
+        Assert.True(S.ComboText.transform.lossyScale.x > 0);
     }
 
     [Fact]
@@ -45,7 +47,7 @@ public class JobTests : GameTest
         var colour = RenderSettings.skybox.GetColor("_ColorHigh");
         Rings.DestroyRing();
         Wait(1f);
-        Assert.True(S.CompleteText.gameObject.activeInHierarchy);
+        Assert.True(S.CompleteText.gameObject.activeInHierarchy && S.CompleteText.transform.lossyScale.x > 0);
         Assert.True(File.Exists(Path.Combine(Folder, "gamedata")));
         WaitUntil(() => Rings.CanShoot);
         Assert.Equal("Level 2", S.LevelText.text);
