@@ -80,9 +80,10 @@ public static class Program
         return scene.RebornPanel.activeInHierarchy || scene.PopupPanel.activeInHierarchy;
     }
 
-    static bool Shown(GameObject menu)
+    /// <summary>Active and not scaled down to nothing, as the menus and the effect texts hide.</summary>
+    static bool Shown(GameObject go)
     {
-        return menu.activeInHierarchy && menu.transform.localScale.x > 0;
+        return go.activeInHierarchy && go.transform.lossyScale.x > 0;
     }
 
     static string Press(bool shown, Action button, string refusal)
@@ -107,7 +108,7 @@ public static class Program
         if (scene.RebornPanel.activeInHierarchy) s.Append(" | Revive? revive / skip");
         if (scene.PopupPanel.activeInHierarchy) s.Append(" | Popup: " + scene.PopupText.text + " (close)");
         foreach (var text in new[] { scene.ComboText, scene.CompleteText, scene.MissText })
-            if (text.gameObject.activeInHierarchy && text.transform.lossyScale.x > 0) s.Append(" | \"" + text.text + "\"");
+            if (Shown(text.gameObject)) s.Append(" | \"" + text.text + "\"");
         if (UIMIssWarning.instance != null && UIMIssWarning.instance.gameObject.activeSelf) s.Append(" | red warning");
         var intro = scene.BossIntro.GetCurrentAnimatorClipInfo(0);
         if (intro.Length > 0 && GameData.instance.CurrentGameLevel % 5 == 0) s.Append(" | BOSS FIGHT");
