@@ -46,6 +46,13 @@ public class AlwaysOnMenu : UIBehaviour
         UpdateScore();
    }
 
+   void OnDestroy()
+   {
+        GameData.EventLevelChanged -= UpdateLevel;
+        GameData.EventScoreChanged -= UpdateScore;
+        RingManager.EventLevelProgressUpdated -= UpdateLevelProgress;
+   }
+
    void UpdateLevel()
    {
       LevelText.text = "Level " + GameData.instance.CurrentGameLevel;

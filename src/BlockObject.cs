@@ -94,6 +94,7 @@ public class BlockObject : PooledObject
 					mFXColor = Color.white;
 					break;
 				case PrimitivePlusType.Fruit_HoneydewMelon:
+					mFXColor = Color.green;
 					break;
 				case PrimitivePlusType.Fruit_Kiwi:
 					mFXColor = Color.green;
@@ -236,9 +237,10 @@ public class BlockObject : PooledObject
 					starMain.startColor = mFXColor;
 
 					// There is a 20% chance the small bubble burst emits nothing.
+					var emission = starParticle.emission;
+					emission.enabled = true;
 					if (Random.Range(0, 100) < 20)
 					{
-						var emission = starParticle.emission;
 						emission.enabled = false;
 					}
 				}

@@ -40,6 +40,13 @@ public class DUAdsManager : Singleton<DUAdsManager>
 		mVideoAd.VideoAdError = (int errorCode) =>
 		{
 			UnityEngine.Debug.LogError("DUADS: errorCode : " + errorCode);
+			// A video that fails while playing ends like a cancelled one, and the next is requested.
+			if (OnAdsVideoEnd != null)
+			{
+				OnAdsVideoEnd(AdsManager.AdsVideoEndError.UserCancel);
+				OnAdsVideoEnd = null;
+				RequestVideo();
+			}
 		};
 
 		mVideoAd.VideoAdPlayable = () =>
@@ -93,7 +100,7 @@ public class DUAdsManager : Singleton<DUAdsManager>
 
 	public bool IsWatchingVideoAds()
 	{
-		// True from a successful PlayRewardVideo until the video end event.
+		// True from a successful PlayRewardVideo until the video ends or fails.
 		return OnAdsVideoEnd != null;
 	}
 

@@ -99,6 +99,16 @@ public class GameManager : ManualSingletonMono<GameManager>
         RandomColor();
     }
 
+    void OnDestroy()
+    {
+        MainMenu.EventPlay -= Resume;
+        IngameMenu.EventPause -= Pause;
+        IngameMenu.EventNotReborn -= NotReborn;
+        IngameMenu.EventChooseReborn -= Reborn;
+        RingManager.EventComboUpdated -= OnComboChanged;
+        GameData.EventBulletUpdated -= OnBulletChanged;
+    }
+
     void Start()
     {
         SetupSystem();

@@ -32,6 +32,8 @@ public class MissTextEffect : MonoBehaviour
         gameObject.SetActive(true);
         Action cachCallback = callback;
         DOTween.Kill(transform);
+        // A hide still pending from an earlier run would cut this one short.
+        StopAllCoroutines();
 
         for (int i = 0; i < TextList.Length; i++)
         {

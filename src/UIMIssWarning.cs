@@ -32,7 +32,7 @@ public class UIMIssWarning : ManualSingletonMono<UIMIssWarning>
     {
         // Timer counts fractions of Period in unscaled seconds; with Period 2, each real second
         // adds 0.5.
-        Timer += Time.deltaTime / (Period * Time.timeScale);
+        Timer += Time.unscaledDeltaTime / Period;
         while (Timer > 1)
         {
             gameObject.SetActive(false);

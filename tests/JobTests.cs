@@ -86,6 +86,11 @@ public class JobTests : GameTest
         Tap();
         Assert.True(S.MissText.gameObject.activeInHierarchy);
         Assert.True(UIMIssWarning.instance.gameObject.activeSelf);
+        Time.timeScale = 0;
+        Wait(1.1f);
+        Assert.False(UIMIssWarning.instance.gameObject.activeSelf);
+        Assert.False(float.IsNaN(UIMIssWarning.instance.Left.color.a));
+        Time.timeScale = 1;
         Wait(1.5f);
         Assert.True(S.RebornPanel.activeInHierarchy);
 

@@ -152,6 +152,21 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void Ads_AVideoThatFailsToPlayCountsAsDecliningAndTheNextIsLoaded()
+    {
+        DAP.VideoAd.PlayError = 1;
+        Start();
+        TapToHit();
+        Tap();
+        Wait(1.5f);
+        S.IngameMenu.OnRebornClick();
+        Assert.False(AdsManager.instance.IsWatchingVideoAds());
+        Assert.True(AdsManager.instance.IsVideoAvaiable());
+        Assert.Equal(0, Data.CurrentScore);
+        Assert.Equal(0, AdsManager.instance.TotalAdsViewed);
+    }
+
+    [Fact]
     public void Miss_ADeadBlockBreaksTheBall()
     {
         Start();
@@ -186,5 +201,32 @@ public class RuleTests : GameTest
         Assert.Equal(0, Data.CurrentScore);
         TapToHit();
         Assert.Equal(3, Data.CurrentScore);
+    }
+
+    [Fact]
+    public void Fault_ASecondMissEffectIsNotCutShortByTheFirst()
+    {
+        var miss = S.MissText.transform.parent.GetComponent<MissTextEffect>();
+        bool firstCalled = false;
+        miss.StartEffect(() => firstCalled = true, 0);
+        Wait(0.7f);
+        miss.StartEffect(null, 0);
+        Wait(0.7f);
+        Assert.False(firstCalled);
+        Assert.True(miss.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Fault_ADestroyedHudAndGameManagerLetGoOfTheEvents()
+    {
+        Start();
+        S.IngameMenu.OnPauseClick();
+        UnityEngine.Object.Destroy(S.ScoreText.transform.parent.gameObject);
+        UnityEngine.Object.Destroy(S.Game.gameObject);
+        Engine.Frame();
+        Data.AddScore(5);
+        S.MainMenu.OnPlayClick();
+        Assert.Equal("0", S.ScoreText.text);
+        Assert.True(S.MainMenu.gameObject.activeSelf);
     }
 }

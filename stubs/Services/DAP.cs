@@ -1,5 +1,6 @@
 // Stand-in for the DAP ad service (rating dialog, rewarded video, interstitial). No ad network: a loaded video is
-// ready at once and is always watched to the end; an interstitial is presented and dismissed at once.
+// ready at once and is watched to the end (a test may make plays fail); an interstitial is presented and dismissed
+// at once.
 using System;
 
 namespace DAP
@@ -14,6 +15,9 @@ namespace DAP
     {
         /// <summary>Whether a load finds a video; only a test sets it false (no fill).</summary>
         public static bool Fill = true;
+
+        /// <summary>The error code a play reports in place of its end; 0, no error, unless a test sets it.</summary>
+        public static int PlayError;
 
         public Action<bool, bool> VideoAdEnd;
         public Action<int> VideoAdError;
@@ -35,7 +39,8 @@ namespace DAP
         {
             mReady = false;
             if (VideoAdStart != null) VideoAdStart();
-            if (VideoAdEnd != null) VideoAdEnd(true, false);
+            if (PlayError != 0) { if (VideoAdError != null) VideoAdError(PlayError); }
+            else if (VideoAdEnd != null) VideoAdEnd(true, false);
         }
     }
 

@@ -309,7 +309,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime;
+        public static float time, deltaTime, unscaledDeltaTime;
         public static float timeScale = 1f;
         public static int frameCount;
     }
