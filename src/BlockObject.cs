@@ -223,41 +223,41 @@ public class BlockObject : PooledObject
 			if (mBlockType != PrimitivePlusType.Fruit_Banana)
 			{
 				// effect
-				var starEffect = SingletonMono<PoolManager>.instance.GetBubbleEffect();
-				starEffect.transform.position = transform.position;
-				var starParticle = starEffect.GetComponent<ParticleSystem>();
-				var starMain = starParticle.main;
-				starMain.startColor = mFXColor;
+				var bubbleEffect = SingletonMono<PoolManager>.instance.GetBubbleEffect();
+				bubbleEffect.transform.position = transform.position;
+				var particle = bubbleEffect.GetComponent<ParticleSystem>();
+				var particleMain = particle.main;
+				particleMain.startColor = mFXColor;
 
-				var smallBubble = starEffect.transform.Find("BubbleBlastSmall");
+				var smallBubble = bubbleEffect.transform.Find("BubbleBlastSmall");
 				if (smallBubble != null)
 				{
-					starParticle = smallBubble.GetComponent<ParticleSystem>();
-					starMain = starParticle.main;
-					starMain.startColor = mFXColor;
+					particle = smallBubble.GetComponent<ParticleSystem>();
+					particleMain = particle.main;
+					particleMain.startColor = mFXColor;
 
 					// There is a 20% chance the small bubble burst emits nothing.
-					var emission = starParticle.emission;
+					var emission = particle.emission;
 					emission.enabled = true;
 					if (Random.Range(0, 100) < 20)
 					{
 						emission.enabled = false;
 					}
 				}
-				starEffect.StartEffect();
+				bubbleEffect.StartEffect();
 
 				var paintEffect = SingletonMono<PoolManager>.instance.GetPaintEffect();
-				// randomZ is used as the x coordinate, 1 to 2 units to either side. Y is 0.5 to 1
+				// X is 1 to 2 units to either side of the centre. Y is 0.5 to 1
 				// above the block, and z is fixed.
-				var randomZ = Random.Range(1f, 2f);
-				if (Random.Range(0, 100) < 50) randomZ = -randomZ;
-				paintEffect.transform.position = new Vector3(randomZ, 
+				var randomX = Random.Range(1f, 2f);
+				if (Random.Range(0, 100) < 50) randomX = -randomX;
+				paintEffect.transform.position = new Vector3(randomX, 
 				                                             transform.position.y + Random.Range(0.5f, 1f), 
 				                                             289f);
 
-				starParticle = paintEffect.GetComponent<ParticleSystem>();
-				starMain = starParticle.main;
-				starMain.startColor = mFXColor;
+				particle = paintEffect.GetComponent<ParticleSystem>();
+				particleMain = particle.main;
+				particleMain.startColor = mFXColor;
 				paintEffect.StartEffect();
 			}
 		}
@@ -268,9 +268,9 @@ public class BlockObject : PooledObject
 			// the break material or else the renderer's material.
 			brokenObject.StartBreak(transform.position, force, mBreakMaterial != null ? mBreakMaterial : mMeshRenderer.sharedMaterial);
 
-			var break_Particle = SingletonMono<PoolManager>.instance.GetBreakParticle();
-			break_Particle.transform.position = transform.position;
-			break_Particle.StartEffect(mBreakMaterial != null ? mBreakMaterial.color : mMeshRenderer.sharedMaterial.color);
+			var breakParticle = SingletonMono<PoolManager>.instance.GetBreakParticle();
+			breakParticle.transform.position = transform.position;
+			breakParticle.StartEffect(mBreakMaterial != null ? mBreakMaterial.color : mMeshRenderer.sharedMaterial.color);
 		}
 	}
 

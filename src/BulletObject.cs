@@ -80,8 +80,8 @@ public class BulletObject : PooledObject
 		}
 		if (gameObject.activeSelf)
 		{
-			var backghround = Camera.main.WorldToScreenPoint(transform.position);
-			if (backghround.y > Screen.height)
+			var screenPos = Camera.main.WorldToScreenPoint(transform.position);
+			if (screenPos.y > Screen.height)
 			{
 				// Leaving the top of the screen ends the shot. Zero or one hit resets the combo,
 				// and zero hits also loses the round.

@@ -144,7 +144,7 @@ public class GameManager : ManualSingletonMono<GameManager>
         }
 
         if (Input.GetMouseButtonDown(0))
-            InteracwithScreen();
+            InteractWithScreen();
 
         // A fire request lasts one frame only. If it is not consumed this frame because shooting
         // is blocked, it is dropped rather than queued.
@@ -403,7 +403,7 @@ public class GameManager : ManualSingletonMono<GameManager>
         mInited = true;
         GameData.instance.CheckIncreasePlayday(true);
         Resume(false);
-        InteracwithScreen();
+        InteractWithScreen();
 
     }
     #endregion
@@ -540,7 +540,7 @@ public class GameManager : ManualSingletonMono<GameManager>
     {
         if(!focusStatus && mInited)
         {
-            InteracwithScreen();
+            InteractWithScreen();
             if (!mSaveInInterrupt)
             {
                 mSaveInInterrupt = true;
@@ -607,7 +607,7 @@ public class GameManager : ManualSingletonMono<GameManager>
         mRequestFire = true;
     }
 
-    void InteracwithScreen()
+    void InteractWithScreen()
     {
         // Screen.sleepTimeout is in seconds; a negative value means the screen never dims, so there
         // is no deadline.

@@ -16,9 +16,9 @@ public class RingExplodeEffect : PooledObject {
         // until 0.9 s, then returns.
         transform.localScale = new Vector3(2, 2, 2);
 
-        var renderceColor = mRenderer.color;
-        renderceColor.a = 0.4f;
-        mRenderer.color = renderceColor;
+        var rendererColor = mRenderer.color;
+        rendererColor.a = 0.4f;
+        mRenderer.color = rendererColor;
         mRenderer.DOFade(0.0f, 0.4f);
         transform.DOScale(30f, 0.9f).OnComplete(() => 
         {
