@@ -54,7 +54,7 @@ public class BlockObject : PooledObject
 		// one degree per frame, so its speed depends on frame rate.
 		mRotateDirection += Random.insideUnitSphere * 0.1f;
 		mRotateDirection.Normalize();
-		transform.Rotate(mRotateDirection * 1f);
+		transform.Rotate(mRotateDirection * GlobalInfo.RotateSpeed);
 	}
 
 	public override void ReturnToPool()

@@ -50,8 +50,8 @@ public class BulletObject : PooledObject
         
 		// Size grows 5% per combo and caps at 1.5 from combo 10. Combo 4 gives 0.456, pulsing to
 		// about 0.616.
-		var scale = Mathf.Min(1f + ManualSingletonMono<RingManager>.instance.CurrentCombo * 0.05f, 1.5f);
-		var newScale = 0.38f * scale;
+		var scale = Mathf.Min(1f + ManualSingletonMono<RingManager>.instance.CurrentCombo * 0.05f, GlobalInfo.BallMaxComboScale);
+		var newScale = GlobalInfo.BallDefaultScale * scale;
 		transform.localScale = new Vector3(newScale, newScale, newScale);
 		mIdleTween = transform.DOScale(0.513f * scale, 1f).SetEase(Ease.OutBounce).SetLoops(-1, LoopType.Yoyo);
 	}

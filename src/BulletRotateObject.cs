@@ -32,8 +32,8 @@ public class BulletRotateObject : BulletObject
 		}
 
 		// Grows 10% per combo, capped at 1.5 from combo 5. The idle is a spin rather than a pulse.
-		var scale = Mathf.Min(1f + ManualSingletonMono<RingManager>.instance.CurrentCombo * 0.1f, 1.5f);
-		var newScale = 0.38f * scale;
+		var scale = Mathf.Min(1f + ManualSingletonMono<RingManager>.instance.CurrentCombo * 0.1f, GlobalInfo.BallMaxComboScale);
+		var newScale = GlobalInfo.BallDefaultScale * scale;
 		transform.localScale = new Vector3(newScale, newScale, newScale);
 		transform.rotation = Quaternion.Euler(0f, 0f, 5f);
 		// Tilted 5 degrees, it makes a full turn about Y every 2 s.

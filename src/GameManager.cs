@@ -67,7 +67,7 @@ public class GameManager : ManualSingletonMono<GameManager>
 
     public bool CanReborn
     {
-        get { return mRebornTime < 1 && SingletonMono<AdsManager>.instance.IsVideoAvaiable(); }
+        get { return mRebornTime < GlobalInfo.MaxReborn && SingletonMono<AdsManager>.instance.IsVideoAvaiable(); }
     }
 
     #region Setup
