@@ -42,7 +42,6 @@ public class CompleteTextEffect : MonoBehaviour
         ManualSingletonMono<RingManager>.instance.GetComboText().StopEffect();
         gameObject.SetActive(true);
 
-        Action cachCallback = callback;
         // Kills earlier tweens on this transform so a restart doesn't leave the old scale sequence
         // running.
         DOTween.Kill(transform);
@@ -84,9 +83,9 @@ public class CompleteTextEffect : MonoBehaviour
                 gameObject.SetActive(false);
 
                 // Runs after the object is hidden.
-                if (cachCallback != null)
+                if (callback != null)
                 {
-                    cachCallback();
+                    callback();
                 }
             });
         });

@@ -30,7 +30,6 @@ public class MissTextEffect : MonoBehaviour
     public void StartEffect(Action callback, float delay)
     {
         gameObject.SetActive(true);
-        Action cachCallback = callback;
         DOTween.Kill(transform);
         // A hide still pending from an earlier run would cut this one short.
         StopAllCoroutines();
@@ -51,9 +50,9 @@ public class MissTextEffect : MonoBehaviour
             // coroutine, callback included.
             StartCoroutine(CRDelayFunction(1f, () => {
                 gameObject.SetActive(false);
-                if (cachCallback != null)
+                if (callback != null)
                 {
-                    cachCallback();
+                    callback();
                 }
             }));
         });
